@@ -37,10 +37,6 @@ namespace Subassembly {
 				var templateFileUpdatedTime = File.GetLastWriteTime(templatePath);
 				if (proxyFileUpdatedTime < templateFileUpdatedTime)
 					isProxyNeedRefresh = true;
-			} else {
-				// Proxy exists but no template: keep nothing loaded, so the method fields stay
-				// null and every forwarding call below throws NullReferenceException.
-				return;
 			}
 
 			if (isProxyNeedRefresh) {
