@@ -65,8 +65,7 @@ namespace Subassembly {
        }
 		static void InitializeMethods(string dllFile) {
 
-			// Any load or reflection failure is swallowed, leaving fields null and the forwarding
-			// calls failing later.
+			// Any load or reflection failure is rethrown with its cause.
 			try {
 				Assembly assemblyInNeed = Assembly.LoadFrom(dllFile);
 				Type type = assemblyInNeed.GetType("Autodesk.SubassemblyComposer.CivilRuntime.RStO12_Tafel_3_Zeile_4_V2020", true);
@@ -76,7 +75,8 @@ namespace Subassembly {
 				_GetOutputParametersMethod = type.GetMethod("GetOutputParameters");
 				_subassemblyProxy = Activator.CreateInstance(type);
 
-			} catch (System.Exception) {
+			} catch (System.Exception ex) {
+				throw new System.ApplicationException("Failed to load proxy assembly " + dllFile, ex);
           }
 		}
 
@@ -92,7 +92,7 @@ namespace Subassembly {
 			using (var objCSharpCodePrivoder = new CSharpCodeProvider()) {
 				var compileRes = objCSharpCodePrivoder.CompileAssemblyFromSource(compileParam, new string[] { sourceCodes });
 				if (compileRes.Errors.HasErrors) {
-					string text = "Failed to compile assembly from source!" + compileRes.Errors.ToString();
+					string text = "Failed to compile assembly from source!" + Environment.NewLine + string.Join(Environment.NewLine, compileRes.Errors.Cast<CompilerError>());
 					throw new System.ApplicationException(text);
 				}
 			}
