@@ -89,8 +89,8 @@ namespace Subassembly {
 			var compileParam = new CompilerParameters(assembliesReferenced, outputDLLPath, true);
 			compileParam.GenerateExecutable = false;
 
-			using (var objCSharpCodePrivoder = new CSharpCodeProvider()) {
-				var compileRes = objCSharpCodePrivoder.CompileAssemblyFromSource(compileParam, new string[] { sourceCodes });
+			using (var codeProvider = new CSharpCodeProvider()) {
+				var compileRes = codeProvider.CompileAssemblyFromSource(compileParam, new string[] { sourceCodes });
 				if (compileRes.Errors.HasErrors) {
 					string text = "Failed to compile assembly from source!" + Environment.NewLine + string.Join(Environment.NewLine, compileRes.Errors.Cast<CompilerError>());
 					throw new System.ApplicationException(text);
