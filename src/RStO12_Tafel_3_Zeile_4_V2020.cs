@@ -84,8 +84,8 @@ namespace Subassembly {
 
 		static void CompileCodes(string sourceCodes, string[] assembliesReferenced, string outputDLLPath) {
 
-			// The third argument keeps the generated assembly on disk at outputDLLPath instead of
-			// only in memory.
+			// The third argument asks for debug information; the assembly is written to
+			// outputDLLPath.
 			var compileParam = new CompilerParameters(assembliesReferenced, outputDLLPath, true);
 			compileParam.GenerateExecutable = false;
 
