@@ -62,7 +62,7 @@ namespace Subassembly {
 			}
 
 			InitializeMethods(proxyDllPath);
-       }
+		}
 		static void InitializeMethods(string dllFile) {
 
 			// Any load or reflection failure is rethrown with its cause.
@@ -77,7 +77,7 @@ namespace Subassembly {
 
 			} catch (System.Exception ex) {
 				throw new System.ApplicationException("Failed to load proxy assembly " + dllFile, ex);
-          }
+			}
 		}
 
 		#endregion
